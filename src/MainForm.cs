@@ -337,7 +337,7 @@ namespace SevenDeskBar
                 _TmpLabel.ToolTipText = _TmpLabel.Text;
                 _TmpLabel.Tag = AttFolder;
                 // The Click event is routed to this handler. It opens the folder only when two
-                // clicks fall within 100 of the millisecond field.
+                // clicks fall within 100 ms of each other.
                 _TmpLabel.Click += ToolStripLabel_DoubleClick;
                 if (EnableGlass)
                 {
@@ -673,8 +673,7 @@ namespace SevenDeskBar
             // usato per evitare il doppio click sulla label che apriva anche il contenuto della cartella
             if (this._OldMilliseconds != 0)
             {
-                DateTime tmpDate = DateTime.Now;
-                if (tmpDate.Millisecond - this._OldMilliseconds < 100)
+                if (Environment.TickCount - this._OldMilliseconds < 100)
                 {
                     this._OldMilliseconds = 0;
                     if(sender is ToolStripLabel)
@@ -686,9 +685,9 @@ namespace SevenDeskBar
                     return;
                 }
             }
-            // This stores the millisecond part of the current time for the next click. A
+            // This stores the time of this click in milliseconds for the next click. A
             // successful open resets it to 0.
-            this._OldMilliseconds = DateTime.Now.Millisecond;
+            this._OldMilliseconds = Environment.TickCount;
 
         }
 
