@@ -39,14 +39,9 @@ namespace SevenDeskBar
             numericAutoHideInterval.Value = Fsettings.AutoHideInterval;
             comboBoxDockPosition.Items.AddRange(Enum.GetNames(typeof(DesktopToolbar.AppBarEdges)));
             comboBoxDockPosition.SelectedIndex = Fsettings.TollbarDockPosition;
-            // An empty setting shows the system's language.
-            string _TmpLanguage = Fsettings.Language;
-            if (string.IsNullOrEmpty(_TmpLanguage))
-            {
-                _TmpLanguage = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName;
-            }
-            // Any language but Italian shows the neutral resources, English.
-            _LanguageInForce = Math.Max(0, Array.IndexOf(_Languages, _TmpLanguage));
+            // LanguageManager has set the UI culture from the setting. Any language but Italian shows
+            // the neutral resources, English.
+            _LanguageInForce = Math.Max(0, Array.IndexOf(_Languages, Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName));
             comboBoxLanguage.SelectedIndex = _LanguageInForce;
         }
 
