@@ -28,6 +28,7 @@ namespace SevenDeskBar
         private int _OldMilliseconds = 0;
         private Color _OldBackColor;
         private Color _OldToolbarBackColor;
+        private List<FileSystemWatcher> _Watchers = new List<FileSystemWatcher>();
 
         /// <summary>
         /// This delegate is used both for DisposeToolbarObjects and for SetTimerOn.
@@ -113,6 +114,7 @@ namespace SevenDeskBar
 
             watcher.Path = FolderToWatch;
             watcher.EnableRaisingEvents = true;
+            _Watchers.Add(watcher);
         }
 
         private void watcher_FolderChange(object sender, FileSystemEventArgs e)
@@ -148,6 +150,11 @@ namespace SevenDeskBar
             {
                 MainToolbar.Items[0].Dispose();
             }
+            foreach (FileSystemWatcher _TmpWatcher in _Watchers)
+            {
+                _TmpWatcher.Dispose();
+            }
+            _Watchers.Clear();
         }
 
         private void RefreshToolbar()
@@ -244,9 +251,9 @@ namespace SevenDeskBar
             {
                 if (!string.IsNullOrEmpty(tmpFolder) && Directory.Exists(tmpFolder))
                 {
-                    Success = Success && AnalyzeFolder(tmpFolder, Fsettings.FolderCaption,
-                                                       ref ErrorMessages, _Edge, Fsettings.FolderActiveControl,
-                                                       _LargeIcons, Fsettings.ShowText, _TopOrBottom, _GlassStyleEffect, _ShowHidden);
+                    Success = AnalyzeFolder(tmpFolder, Fsettings.FolderCaption,
+                                            ref ErrorMessages, _Edge, Fsettings.FolderActiveControl,
+                                            _LargeIcons, Fsettings.ShowText, _TopOrBottom, _GlassStyleEffect, _ShowHidden) && Success;
                 }
             }
 
@@ -297,6 +304,9 @@ namespace SevenDeskBar
                 blur.fEnable = true;
                 blur.hRgnBlur = r.GetHrgn(g);
                 VistaApi.DwmEnableBlurBehindWindow(this.Handle, ref blur);
+                r.ReleaseHrgn(blur.hRgnBlur);
+                r.Dispose();
+                g.Dispose();
             }
             else
             {
@@ -513,7 +523,6 @@ namespace SevenDeskBar
 
                         _TmpButton.Image = _TmpIcon.ToBitmap();
                         // Clean Up
-                        oShellLink.Dispose();
                         _TmpIcon.Dispose();
                     }
                     catch
@@ -548,6 +557,10 @@ namespace SevenDeskBar
                                 ErrorMessages = ErrorMessages + string.Format(ResourceMessages.ErrorFileInclusion, _TmpFileEntryName);
                             }
                         }
+                    }
+                    finally
+                    {
+                        oShellLink.Dispose();
                     }
                 }
                 else
@@ -625,11 +638,14 @@ namespace SevenDeskBar
                         oShellLink.Open(ToolButton.Tag.ToString());
                         DropOnFolder = Directory.Exists(oShellLink.Target);
                         DropFolderPath = oShellLink.Target.ToString();
-                        oShellLink.Dispose();
                     }
                     catch
                     {
                         DropOnFolder = false;
+                    }
+                    finally
+                    {
+                        oShellLink.Dispose();
                     }
                 }
                 if (DropOnFolder)
@@ -903,6 +919,7 @@ namespace SevenDeskBar
         {
             AboutBox _AboutBox = new AboutBox();
             _AboutBox.ShowDialog();
+            _AboutBox.Dispose();
             _RightClickFired = false;
             if (this._AutoHide)
             {

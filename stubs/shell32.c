@@ -96,7 +96,8 @@ void *SHGetFileInfoW(const WCHAR *pszPath, uint32_t dwFileAttributes, SHFILEINFO
     struct stat st;
     void *bitmap = NULL;
     wstr_to_utf8(pszPath, path, sizeof(path));
-    if (stat(path, &st) != 0)
+    /* A link whose target is gone still has its own entry, and the shell shows it as a file. */
+    if (stat(path, &st) != 0 && lstat(path, &st) != 0)
     {
         return NULL;
     }
