@@ -90,14 +90,20 @@ unsigned int SHAppBarMessage(uint32_t dwMessage, APPBARDATA *pData)
     return dwMessage != ABM_NEW && dwMessage != ABM_REMOVE;
 }
 
+/* Whether the folder has an entry of this name. A link whose target is gone still has its own entry,
+   and the shell shows it as a file. */
+static int HasEntry(const char *Path, struct stat *St)
+{
+    return stat(Path, St) == 0 || lstat(Path, St) == 0;
+}
+
 void *SHGetFileInfoW(const WCHAR *pszPath, uint32_t dwFileAttributes, SHFILEINFOW *psfi, unsigned int cbFileInfo, unsigned int uFlags)
 {
     char path[PATH_SIZE];
     struct stat st;
     void *bitmap = NULL;
     wstr_to_utf8(pszPath, path, sizeof(path));
-    /* A link whose target is gone still has its own entry, and the shell shows it as a file. */
-    if (stat(path, &st) != 0 && lstat(path, &st) != 0)
+    if (!HasEntry(path, &st))
     {
         return NULL;
     }
@@ -201,7 +207,7 @@ static int32_t Folder_ParseDisplayName(Folder *This, void *hwnd, void *pbc, cons
     wstr_to_utf8(pszDisplayName, name, sizeof(name));
     JoinPath(This->Path, name, full);
     *ppidl = NULL;
-    if (stat(full, &st) != 0)
+    if (!HasEntry(full, &st))
     {
         /* HRESULT_FROM_WIN32(ERROR_FILE_NOT_FOUND) */
         return (int32_t)0x80070002;
