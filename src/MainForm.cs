@@ -237,7 +237,7 @@ namespace SevenDeskBar
             Array _AppBarEdgesValues = Enum.GetValues(typeof(AppBarEdges));
             // The setting is used as an index into the enum's declaration order, not as the enum's
             // numeric value.
-            AppBarEdges _Edge = (AppBarEdges)_AppBarEdgesValues.GetValue(Convert.ToInt32(Fsettings.TollbarDockPosition));
+            AppBarEdges _Edge = (AppBarEdges)_AppBarEdgesValues.GetValue(Fsettings.TollbarDockPosition);
             bool _TopOrBottom = (_Edge == AppBarEdges.Top || _Edge == AppBarEdges.Bottom);
             if (Fsettings.ShowText)
             {
@@ -342,7 +342,7 @@ namespace SevenDeskBar
             if (SetCaption)
             {
                 ToolStripLabel _TmpLabel = new ToolStripLabel();
-                _TmpLabel.Text = Path.GetFileName(AttFolder).ToString();
+                _TmpLabel.Text = Path.GetFileName(AttFolder);
                 _TmpLabel.TextAlign = ContentAlignment.MiddleLeft;
                 _TmpLabel.ToolTipText = _TmpLabel.Text;
                 _TmpLabel.Tag = AttFolder;
@@ -637,7 +637,7 @@ namespace SevenDeskBar
                     {
                         oShellLink.Open(ToolButton.Tag.ToString());
                         DropOnFolder = Directory.Exists(oShellLink.Target);
-                        DropFolderPath = oShellLink.Target.ToString();
+                        DropFolderPath = oShellLink.Target;
                     }
                     catch
                     {
@@ -734,7 +734,7 @@ namespace SevenDeskBar
             }
             catch
             {
-                MessageBox.Show(string.Format(ResourceMessages.InvalidFile), ResourceMessages.GenericErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(ResourceMessages.InvalidFile, ResourceMessages.GenericErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -774,7 +774,7 @@ namespace SevenDeskBar
             }
             else
             {
-                MessageBox.Show(string.Format(ResourceMessages.InvalidFile), ResourceMessages.GenericErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(ResourceMessages.InvalidFile, ResourceMessages.GenericErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
