@@ -208,7 +208,7 @@ namespace SevenDeskBar
             Fsettings.Reload();
 
             string tmpFilesList = Fsettings.IncludedFolders;
-            int _TollbarHeightWidth = Fsettings.ToolbarHeightWidth;
+            int _ToolbarHeightWidth = Fsettings.ToolbarHeightWidth;
             // Folders are separated by '|'. Empty parts and folders that no longer exist are
             // skipped below.
             string[] _Source = tmpFilesList.Split('|');
@@ -265,14 +265,14 @@ namespace SevenDeskBar
             }
             if (_TopOrBottom)
             {
-                StandardHeight = _TollbarHeightWidth;
+                StandardHeight = _ToolbarHeightWidth;
                 MainToolbar.MaximumSize = new Size(Screen.GetWorkingArea(this).Width, StandardHeight);
                 MainToolbar.MinimumSize = new Size(Screen.GetWorkingArea(this).Width, StandardHeight);
                 MainToolbar.LayoutStyle = ToolStripLayoutStyle.HorizontalStackWithOverflow;
             }
             else
             {
-                StandardWidth = _TollbarHeightWidth;
+                StandardWidth = _ToolbarHeightWidth;
                 MainToolbar.MaximumSize = new Size(StandardWidth, Screen.GetWorkingArea(this).Height);
                 MainToolbar.MinimumSize = new Size(StandardWidth, Screen.GetWorkingArea(this).Height);
                 MainToolbar.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow;
@@ -1023,19 +1023,19 @@ namespace SevenDeskBar
             {
                 if (ToolbarIsHide)
                 {
-                    Settings _Fsettings = new Settings();
-                    _Fsettings.Reload();
-                    int _TollbarHeightWidth = _Fsettings.ToolbarHeightWidth;
+                    Settings Fsettings = new Settings();
+                    Fsettings.Reload();
+                    int _ToolbarHeightWidth = Fsettings.ToolbarHeightWidth;
                     if (Edge == AppBarEdges.Top || Edge == AppBarEdges.Bottom)
                     {
                         // An expanded top or bottom bar is 4 pixels taller than the setting, with
                         // the strip fixed at 34. Side bars get the configured width back.
-                        StandardHeight = _TollbarHeightWidth + 4;
+                        StandardHeight = _ToolbarHeightWidth + 4;
                         MainToolbar.Height = 34;
                     }
                     else
                     {
-                        StandardWidth = _TollbarHeightWidth;
+                        StandardWidth = _ToolbarHeightWidth;
                     }
                 }
                 else
